@@ -42,7 +42,7 @@ namespace ConsoleApplication4
                         }
                         catch (SocketException e)
                         {
-                            if (e.ErrorCode == 10060)
+                            if ((int)e.SocketErrorCode == 10060)
                                 Console.WriteLine("Timeout");
                             else
                                 Console.WriteLine("請開啟Smart API");
