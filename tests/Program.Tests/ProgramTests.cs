@@ -30,7 +30,7 @@ namespace ConsoleApplication4
                     IPEndPoint client = null;
                     Assert.Equal("OnOpenInterest", Encoding.UTF8.GetString(service.Receive(ref client)));
                     foreach (string reply in replies)
-                        service.Send(Encoding.UTF8.GetBytes(reply), Encoding.UTF8.GetByteCount(reply), client);
+                        service.Send(Encoding.UTF8.GetBytes(reply), client);
                 });
                 string output = RunProgram();
                 answer.Wait();
