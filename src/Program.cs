@@ -16,7 +16,7 @@ namespace ConsoleApplication4
         {
             IPEndPoint ipep = new IPEndPoint(IPAddress.Parse("127.0.0.1"), 5556);
             UdpClient sock = new UdpClient();
-            // Each Receive gives up after 5 seconds; error code 10060 below is the timeout case.
+            // Each Receive gives up after 5 seconds.
             sock.Client.ReceiveTimeout = 5000;
             bool JobEnd = false;
 
@@ -42,7 +42,7 @@ namespace ConsoleApplication4
                         }
                         catch (SocketException e)
                         {
-                            if ((int)e.SocketErrorCode == 10060)
+                            if (e.SocketErrorCode == SocketError.TimedOut)
                                 Console.WriteLine("Timeout");
                             else
                                 Console.WriteLine("請開啟Smart API");
