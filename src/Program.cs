@@ -24,9 +24,7 @@ namespace ConsoleApplication4
             {
                 try
                 {
-                    string sndbuf = "OnOpenInterest";
-                    byte[] sbuf;
-                    sbuf = Encoding.UTF8.GetBytes(sndbuf);
+                    byte[] sbuf = Encoding.UTF8.GetBytes("OnOpenInterest");
                     sock.Send(sbuf, sbuf.Length, ipep);
 
 
